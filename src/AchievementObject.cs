@@ -55,7 +55,7 @@ public class AchievementObject : MonoBehaviour
         yield return new WaitForSeconds(1);
         mAnimator.Play("OTAnim_UnlockItem_Exit");
         yield return new WaitForSeconds(0.5f);
-        AudioManager.PlayEffect("Audios/win");
+        AudioManager.PlayEffect("win");
         mIcon.sprite = Resources.Load<Sprite>("Sprites/UI/Achievement_icon_unlock_" + mInfo.id);
         mAnimator.SetBool("AnimationEnd", true);
     }

@@ -138,7 +138,7 @@ class AdRenteRo : MonoBehaviour
         AdRenteRo.sCountShow = 0;
         sIsRequesting = true;
 
-        string url = "https://ads.portal.example/listadpopup";
+        string url = datamanager.DataMgr.GetInstance().mSetting.server_url + "/listadpopup";
 
         GameManager.GetInstance().StartCoroutine(server.ServerMgr.GetInstance().Request(url, null, (server.DataStruct serverData) =>
         {

@@ -25,6 +25,9 @@ public class GameManager : MonoBehaviour {
 		server.ServerMgr.GetInstance().Init();
 
 		LocalizeManager.GetInstance().Init();
+		StageModel.GetInstance().Init();
+		AchievementModel.GetInstance().Init();
+		AdsManager.GetInstance().Init();
 		
 		Application.targetFrameRate = 60;
 

@@ -1,0 +1,6 @@
+public enum PopupResult
+{
+    OK,
+    YES,
+    NO
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Porting
+{
+    public static string GetWritablePath()
+    {
+        return Application.persistentDataPath;
+    }
+}

@@ -1,0 +1,8 @@
+namespace server
+{
+    public enum ResultRequest
+    {
+        R_SUCCESS,
+        R_ERROR
+    }
+}
