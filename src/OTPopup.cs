@@ -47,8 +47,8 @@ public class OTPopup : MonoBehaviour {
         popup.btnYes.SetActive(true);
         popup.btnNo.SetActive(true);
         popup.btnOK.SetActive(false);
-        Text textBtnYes = popup.btnYes.GetComponentInChildren<Text>();
-        Text textBtnNo = popup.btnNo.GetComponentInChildren<Text>();
+        Text textBtnYes = popup.btnYes.GetComponentInChildren<Text>(true);
+        Text textBtnNo = popup.btnNo.GetComponentInChildren<Text>(true);
 
         if (textBtnNo != null)
         {

@@ -36,6 +36,8 @@ static class Play
         Output = new StringWriter();
         Console.SetOut(Output);
         Host.Boot(Path.Combine(Path.GetTempPath(), "spoon-tests", Guid.NewGuid().ToString("N")));
+        // No random interstitial unless a test asks for one.
+        datamanager.DataMgr.GetInstance().mSetting.time_show_ad = 0;
         configure?.Invoke(datamanager.DataMgr.GetInstance().mSetting);
     }
 

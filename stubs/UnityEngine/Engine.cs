@@ -126,10 +126,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
-            GetComponentsInChildren(false, list);
+            GetComponentsInChildren(includeInactive, list);
             return list.Count > 0 ? list[0] : default(T);
         }
 
