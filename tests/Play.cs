@@ -22,8 +22,9 @@ static class Play
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (field.Name == "sInstance") field.SetValue(null, null);
-                else if (field.IsLiteral || type.IsGenericTypeDefinition) continue;
+                Type held = field.FieldType;
+                if (field.IsLiteral || field.IsInitOnly || type.IsGenericTypeDefinition) continue;
+                if (held.Assembly == type.Assembly && held.IsClass || typeof(UnityEngine.Object).IsAssignableFrom(held)) field.SetValue(null, null);
                 else if (field.GetValue(null) is IDictionary dictionary) dictionary.Clear();
                 else if (field.GetValue(null) is IList list && !list.IsFixedSize) list.Clear();
             }
