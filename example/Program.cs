@@ -1,6 +1,6 @@
 // The start: boots the game through Host and plays one session as a player would, printing what
 // happens: Empty -> Splash, a won stage 1, Next through Loading to stage 2, a lost stage 2, the video
-// and its gift, saved.
+// and its gift, saved, and a house ad.
 using System;
 using System.IO;
 using UnityEngine;
@@ -68,6 +68,12 @@ public static class Program
         Say("Items before the gift " + before + ", after " + TotalItems());
         ShopModel.GetInstance().Init();
         Say("Items read back from the save file " + TotalItems());
+
+        Say("A house ad, tapped");
+        AdRenteRo.ShowInterstitial(true, isClick => Say("House ad closed, clicked: " + isClick));
+        Engine.Run(0.5f);
+        GameObject.Find("BtnAd").GetComponent<OTButton>().onClick.Invoke();
+        Engine.Run(0.1f);
         Say("Errors: " + Engine.Errors.Count);
     }
 

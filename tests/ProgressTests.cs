@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -13,8 +14,9 @@ public class ProgressTests
         Assert.False(AchievementModel.GetInstance().SubmitScore(10));
         Engine.Run(0.1f);
         AchievementPopup popup = GameObject.Find("AchievementPopup").GetComponent<AchievementPopup>();
-        AchievementObject[] items = popup.gameObject.GetComponentsInChildren<AchievementObject>();
-        Assert.Equal(5, items.Length);
+        List<AchievementObject> items = new List<AchievementObject>();
+        popup.GetComponentsInChildren(false, items);
+        Assert.Equal(5, items.Count);
         Assert.Equal("はじめの一歩", items[0].mTitle.text);
         Assert.Equal(new Vector3(200, 400, 0).ToString(), items[1].transform.localPosition.ToString());
         Assert.Equal(new Vector3(-200, -100, 0).ToString(), items[4].transform.localPosition.ToString());

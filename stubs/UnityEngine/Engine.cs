@@ -59,7 +59,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool withTransform)
@@ -133,13 +132,6 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            GetComponentsInChildren(includeInactive, list);
-            return list.ToArray();
-        }
-
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
         {
             if (!includeInactive && !activeInHierarchy && !mAsset) return;
@@ -209,11 +201,7 @@ namespace UnityEngine
             }
             if (info == null) return;
             object[] call = info.GetParameters().Length == 0 ? null : args;
-            try
-            {
-                object result = info.Invoke(this, call);
-                if (result is IEnumerator routine && this is MonoBehaviour mb) mb.StartCoroutine(routine);
-            }
+            try { info.Invoke(this, call); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             catch (ArgumentException e) { Debug.LogException(e); }
             catch (TargetParameterCountException e) { Debug.LogException(e); }

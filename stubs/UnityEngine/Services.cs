@@ -17,7 +17,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static string RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static readonly string RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) { return Load<Object>(path); }
 
@@ -167,10 +167,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Networking
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
@@ -181,7 +178,7 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>The request finishes before SendWebRequest returns.</summary>
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         private static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; private set; }
@@ -207,8 +204,6 @@ namespace UnityEngine.Networking
             Console.WriteLine("[http] GET " + url + " -> " + (error ?? "OK"));
             return new UnityWebRequestAsyncOperation();
         }
-
-        public void Dispose() { }
     }
 }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return mParent; } set { SetParent(value); } }
+        public Transform parent { get { return mParent; } }
         public int childCount { get { return mChildren.Count; } }
         public Transform GetChild(int index) { return mChildren[index]; }
 
@@ -197,11 +197,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
@@ -210,12 +209,9 @@ namespace UnityEngine
     /// <summary>The sound device: each clip played is printed.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; Console.WriteLine("[sound] play " + clip); }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { Console.WriteLine("[sound] stop"); }
         public void PlayOneShot(AudioClip oneShot) { Console.WriteLine("[sound] play " + (oneShot == null ? "(no clip)" : oneShot.name)); }
     }
 
@@ -228,11 +224,7 @@ namespace UnityEngine
         public void SetTrigger(string name) { history.Add("SetTrigger " + name); }
     }
 
-    public class SpriteRenderer : Behaviour
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
+    public class SpriteRenderer : Behaviour { }
 
     /// <summary>No physics runs: gravity is kept and each force recorded.</summary>
     public class Rigidbody2D : Component
