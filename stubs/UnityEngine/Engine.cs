@@ -121,8 +121,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component c in mComponents) if (c is T t && !c.mDestroyed) return t;
-            return default(T);
+            return GetComponent(typeof(T)) is T t ? t : default(T);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -181,7 +180,7 @@ namespace UnityEngine
             if (mDestroyed) return;
             if (active && !mAwoken) { mAwoken = true; Send("Awake"); }
             if (!active) mCoroutines.Clear();
-            bool on = active && mEnabled && !mDestroyed;
+            bool on = active && mEnabled;
             if (on && !mOnEnabled) { mOnEnabled = true; Send("OnEnable"); }
             else if (!on && mOnEnabled) { mOnEnabled = false; Send("OnDisable"); }
         }
