@@ -49,7 +49,7 @@ public static class Host
         {
             case "InitVideoReward":
                 sVideoLoaded.Add(className);
-                return true;
+                return null;
             case "IsVideoReady":
                 return sVideoLoaded.Contains(className);
             case "ShowVideoReward":

@@ -1,6 +1,6 @@
 // The start: boots the game through Host and plays one session as a player would, printing what
 // happens: Empty -> Splash, a won stage 1, Next through Loading to stage 2, a lost stage 2, the video
-// and its gift, saved, and a house ad.
+// and its gift, saved, a house ad, and the ad test screen's AdMob video.
 using System;
 using System.IO;
 using UnityEngine;
@@ -73,6 +73,14 @@ public static class Program
         AdRenteRo.ShowInterstitial(true, isClick => Say("House ad closed, clicked: " + isClick));
         Engine.Run(0.5f);
         GameObject.Find("BtnAd").GetComponent<OTButton>().onClick.Invoke();
+        Engine.Run(0.1f);
+
+        Say("The ad test screen: AdMob video");
+        SceneManager.LoadScene("TestAds");
+        Engine.Run(0.1f);
+        GUILayout.Click("InitVideoReward");
+        GUILayout.Click("Check VideoReady");
+        GUILayout.Click("ShowVideoReward");
         Engine.Run(0.1f);
         Say("Errors: " + Engine.Errors.Count);
     }

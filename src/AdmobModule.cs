@@ -76,9 +76,8 @@ public class AdmobModule : IBaseAd {
 
     private static bool AdmobModule_IsVideoReady(string videoRewardId)
     {
-        // This calls the Java InitVideoReward method, not a readiness check, and uses its bool
-        // result.
-        return jo.CallStatic<bool>("InitVideoReward", videoRewardId);
+        // Asks the Java side whether the video for this id has loaded.
+        return jo.CallStatic<bool>("IsVideoReady", videoRewardId);
     }
 
     private static void AdmobModule_ShowVideoReward(string videoRewardId)
@@ -166,13 +165,14 @@ public class AdmobModule : IBaseAd {
         }
 
         /// <summary>
-        /// Unlike the Adfurikun listener, this one takes a bool directly.
+        /// Like the Adfurikun listener, the native side sends the result as a string, parsed as
+        /// "True" or "False".
         /// </summary>
-        public void OnVideoRewardClosed(bool isReward)
+        public void OnVideoRewardClosed(string isReward)
         {
             if (AdmobModule.fVideoCallBack != null)
             {
-                AdmobModule.fVideoCallBack(isReward);
+                AdmobModule.fVideoCallBack(bool.Parse(isReward));
                 AdmobModule.fVideoCallBack = null;
             }
         }

@@ -174,6 +174,14 @@ public class AdsTests
         Engine.Step(0.1f);
         Assert.Equal(1, Play.Calls("AdmobModule.InitBanner(TEST_BANNER, False)"));
         Assert.Equal(1, Play.Calls("AdmobModule.SetRect(TEST_BIGBANNER, 240, 710, 600, 500)"));
+        GUILayout.Click("InitVideoReward");
+        GUILayout.Click("Check VideoReady");
+        GUILayout.Click("ShowVideoReward");
+        Engine.Step(0.1f);
+        string output = Play.Output.ToString().Replace("\r", "");
+        Assert.Contains("AdmobModule.IsVideoReady(TEST_VIDEO)\nTrue\n", output);
+        Assert.Contains("\nIsReward:True\n", output);
+        Assert.Empty(Engine.Errors);
 
         Host.TestAdsType = AdsManager.AdSDKType.NONE;
         SceneManager.LoadScene("TestAds");
