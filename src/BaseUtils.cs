@@ -101,8 +101,8 @@ public class BaseUtils
 
     public static int Json_GetInt(JSONNode node, string key, int defaultValue = 0)
     {
-        string value = node[key];
-        return value == null ? defaultValue : node[key].AsInt;
+        JSONNode value = node[key];
+        return (string)value == null ? defaultValue : value.AsInt;
     }
 
     /// <summary>
