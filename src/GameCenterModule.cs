@@ -26,6 +26,9 @@ public class GameCenterModule
 	}
 
 	public static void SubmitScoreToGameCenter(int score){
+		// Only Android has the Java side; elsewhere, as in the editor, a win sends no score.
+		if (Application.platform != RuntimePlatform.Android)
+			return;
 		GetJO().CallStatic("submitScoreToGameCenter",mLeaderBoardId,score);
 	}
 

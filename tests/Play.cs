@@ -34,6 +34,7 @@ static class Play
         AndroidJavaObject.calls.Clear();
         Application.openedURLs.Clear();
         Application.quitRequested = false;
+        Application.platform = RuntimePlatform.Android;
         Output = new StringWriter();
         Console.SetOut(Output);
         Host.Boot(Path.Combine(Path.GetTempPath(), "spoon-tests", Guid.NewGuid().ToString("N")));

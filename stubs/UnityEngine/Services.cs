@@ -2,7 +2,8 @@
 // the Resources folder and host-registered prefabs, PlayerPrefs kept in a file, Application (URLs and
 // quitting are printed and recorded), JsonUtility, scene loading, UnityWebRequest over HttpClient,
 // the Java bridge (AndroidJavaObject: the phone's Java side is not here, each call is printed,
-// recorded and answered by the host's hook), immediate-mode GUI buttons the host clicks, and the UI
+// recorded and answered by the host's hook; off Android, as in the editor, it throws as Unity's
+// does), immediate-mode GUI buttons the host clicks, and the UI
 // components and events.
 using System;
 using System.Collections.Generic;
@@ -80,9 +81,13 @@ namespace UnityEngine
         }
     }
 
+    public enum RuntimePlatform { WindowsEditor, Android }
+
     public static class Application
     {
         public static bool isPlaying = true;
+        /// <summary>The device stand-in is a phone; a test sets another platform to play as in the editor.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static int targetFrameRate = -1;
         public static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "persistent");
         public static readonly List<string> openedURLs = new List<string>();
@@ -116,12 +121,18 @@ namespace UnityEngine
         public static readonly List<string> calls = new List<string>();
         private readonly string mClassName;
 
-        public AndroidJavaObject(string className, params object[] args) { mClassName = className; }
+        public AndroidJavaObject(string className, params object[] args) { CheckPlatform(); mClassName = className; }
+
+        private static void CheckPlatform()
+        {
+            if (Application.platform != RuntimePlatform.Android) throw new Exception("JNI: no Java side on " + Application.platform);
+        }
 
         public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
+            CheckPlatform();
             string call = mClassName + "." + methodName + "(" + string.Join(", ", args) + ")";
             calls.Add(call);
             Console.WriteLine("[java] " + call);
