@@ -30,7 +30,6 @@ public class OTBasePopup : MonoBehaviour {
         blurColor = blurColorOrigin = image.color;
         blurColor.a = 0;
         image.color = blurColor;
-        transform.localScale = Vector3.zero;
         if (transform.childCount > 0)
         {
             contentGo = transform.GetChild(0).gameObject;
@@ -39,6 +38,7 @@ public class OTBasePopup : MonoBehaviour {
         {
             contentGo = gameObject;
         }
+        contentGo.transform.localScale = Vector3.zero;
         // iTween oncomplete messages go to contentGo. ContentPopup receives them and acts on
         // contentGo's parent.
         contentGo.AddComponent<ContentPopup>();     

@@ -75,6 +75,7 @@ public class ScreenTests
         popup.Show();
         Engine.Run(0.7f);
         Assert.Equal(1, content.localScale.x, 3);
+        Assert.Equal(1, popup.transform.localScale.x, 3);
         Assert.Equal(1, popup.GetComponent<Image>().color.a, 3);
         popup.Hide();
         Engine.Run(0.4f);
