@@ -71,12 +71,6 @@ public class ResultPopup : MonoBehaviour
 				mListShopItem[i].UpdateUI(false);
             }
         }
-        else
-        {
-            // The result is stored in mHasNewAchivement, which OnEnable reads to decide on the
-            // interstitial.
-            mHasNewAchivement = AchievementModel.GetInstance().SubmitScore(GamePlayScreen.mLevel);
-        }
     }
 
     private IEnumerator ShowButtonVideo()
@@ -107,6 +101,9 @@ public class ResultPopup : MonoBehaviour
         else
         {
             mParticleWin.SetActive(true);
+            // Submitted here, since OnEnable runs before Start; the result decides on the
+            // interstitial just below.
+            mHasNewAchivement = AchievementModel.GetInstance().SubmitScore(GamePlayScreen.mLevel);
         }
         if (mHasNewAchivement == false)
         {

@@ -66,7 +66,7 @@ public class PlayTests
     [Fact]
     public void HoldingTheBallWinsTheStage()
     {
-        Play.Start();
+        Play.Start(s => { s.time_show_ad = 100; s.ad_interstital_type = "4"; });
         GamePlayScreen screen = Play.Stage(4);
         GameObject spoon = GameObject.Find("Spoon");
         GameObject ball = GameObject.Find("Ball");
@@ -83,6 +83,20 @@ public class PlayTests
         Assert.Equal(1, Play.Calls("submitScoreToGameCenter(YOUR_LEADERBOARD_ID, 4)"));
         Assert.Contains("[sound] play win", Play.Output.ToString());
         Assert.Empty(Engine.Errors);
+        // The first win unlocked an achievement, whose popup takes the interstitial's place.
+        Engine.Run(0.3f);
+        Assert.Equal(0, Play.Calls("AdmobModule.ShowInterstitial"));
+        Play.Stage(4).GameOver(true);
+        Engine.Run(0.4f);
+        Assert.Equal(1, Play.Calls("AdmobModule.ShowInterstitial"));
+
+        // In the editor there is no Java side, and the round still ends.
+        Application.platform = RuntimePlatform.WindowsEditor;
+        screen = Play.Stage(5);
+        Play.Touch(GameObject.Find("Spoon"), GameObject.Find("Ball"));
+        Engine.Run(1.6f);
+        Assert.True(screen.mWinPopup.activeSelf);
+        Assert.True(StageModel.GetInstance().CheckUnlock(5));
     }
 
     [Fact]
