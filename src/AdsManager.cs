@@ -200,10 +200,10 @@ public class AdsManager
                     mMaio.ShowVideoReward(mSetting.ad_maio_video, videoCallback);
                 }
                 break;
-            // No video network is configured, so no ad will run and the volume is restored at
-            // once.
+            // No video network is configured, so no ad will run: the volume is restored at once
+            // and the caller learns that there was no reward.
             default:
-                AudioManager.SetVolumnBackgroundMusic(volumn);
+                videoCallback(false);
                 break;
         }
     }

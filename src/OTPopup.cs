@@ -30,6 +30,12 @@ public class OTPopup : MonoBehaviour {
 		popup.btnYes.SetActive(false);
 		popup.btnNo.SetActive(false);
 		popup.btnOK.SetActive(true);
+		// An empty label keeps the prefab's own text.
+		Text textBtnOK = popup.btnOK.GetComponentInChildren<Text>(true);
+		if (textBtnOK != null && button.Length > 0)
+		{
+			textBtnOK.text = button;
+		}
 		popup.btnOK.GetComponent<Button>().onClick.AddListener(delegate() { 
 			popup.Close(PopupResult.OK);
 		});

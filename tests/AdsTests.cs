@@ -94,7 +94,7 @@ public class AdsTests
         datamanager.DataMgr.GetInstance().mSetting.ad_videoreward_type = 0;
         rewarded = null;
         AdsManager.GetInstance().ShowVideo(isReward => rewarded = isReward);
-        Assert.Null(rewarded);
+        Assert.False(rewarded);
         Assert.Equal(0.8f, AudioManager.GetVolumnBackgroundMusic());
         Assert.False(AdsManager.GetInstance().IsVideoReady());
     }
